@@ -473,7 +473,6 @@ public class GameManager : MonoBehaviour
         }
 
         bots[currentBot].Leave();
-        ShowOrderPanel(false);
 
         // A late serve costs 1 and an on-time serve gains 1. No mistakes gains 1, and otherwise
         // each mistake costs 1. This runs before pricing so that bonusForMood reflects the new
@@ -499,8 +498,10 @@ public class GameManager : MonoBehaviour
 
         AddMoney(price);
         
-        // Cleared last because pricing reads it. This also ends OrderTimer on its next tick.
+        // Cleared after pricing, which reads it, and before the panel closes, so that the reopen
+        // button stays hidden. This also ends OrderTimer on its next tick.
         currentOrder = null;
+        ShowOrderPanel(false);
     }
 
     /// <summary>
