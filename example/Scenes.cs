@@ -175,7 +175,7 @@ public static class Scenes
     }
 
     // Sets serialized fields, private ones of base classes too, from name and value pairs.
-    private static void Set(object target, params object[] fields)
+    public static void Set(object target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
         {
