@@ -317,11 +317,6 @@ namespace UnityEngine
             return children.FirstOrDefault(child => child.name == name);
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 world = position;
