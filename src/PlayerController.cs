@@ -68,7 +68,7 @@ public class PlayerController : MonoBehaviour
             {
                 isNoAction = 1;
                 actionType |= ActionType.Hand;
-                // The button flags stay set until an Update finds a target that consumes them.
+                // A press acts on this frame's target only; the end of Update clears it.
                 if (isTaking)
                 {
                     isTaking = false;
@@ -118,6 +118,8 @@ public class PlayerController : MonoBehaviour
         }
 
         AvailableAction(actionType, selectedObject, isNoAction);
+        isTaking = false;
+        isUsing = false;
     }
 
     /// <summary>

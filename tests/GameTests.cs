@@ -189,6 +189,10 @@ public class GameTests : Play
         Assert.True(Glows(drink, 1));
         Assert.Contains("Button Hand", screen);
         Assert.DoesNotContain("Button Use", screen);
+        // Hand pressed as the view turns away: the press is not kept for a later look.
+        GameManager.Instance.ButtonHand();
+        Do("look Shop", "look ShopTray/Drink(Clone)");
+        Assert.Equal(TrayOf("ShopTray"), drink.CurrentContainer);
         Do("look Shop");
         Assert.False(Glows(drink, 1));
         Do("look ShopTray/Drink(Clone)", "click Hand");
