@@ -1,6 +1,5 @@
-using System;using System.Collections.Generic;using System.Collections;
-using System.Runtime.InteropServices;using System.Text.RegularExpressions;
-using UnityEngine;using Fyber.Unity.PlatformDependent;namespace Adman{
+namespace Adman
+{
 /// <summary>
 /// Represents the current running state of the Adman ad object.
 /// </summary>

@@ -1,6 +1,5 @@
-using System;using System.Collections.Generic;using System.Collections;
-using System.Runtime.InteropServices;using System.Text.RegularExpressions;
-using UnityEngine;using Fyber.Unity.PlatformDependent;namespace Analytics{
+namespace Analytics
+{
 /// <summary>
 /// Represents the current state of the event record.
 /// </summary>

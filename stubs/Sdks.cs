@@ -1,6 +1,6 @@
 // Stand-ins for the outside SDKs that the game calls: the ad SDK (GBNHZinit, GBNHZshow), the
-// analytics SDK (LANRIDORFlurry) and the Adman and Fyber types that src/Adman.cs and
-// src/EventRecordStatus.cs name. There is no ad or analytics server here: they only print.
+// analytics SDK (LANRIDORFlurry) and the Adman types that src/Adman.cs names. There is no ad or
+// analytics server here: they only print.
 using System;
 using UnityEngine;
 
@@ -42,10 +42,4 @@ namespace Adman
     public class AdmanId { }
 
     public class UserId { }
-}
-
-namespace Fyber.Unity.PlatformDependent
-{
-    // Only makes the namespace exist.
-    internal class Placeholder { }
 }
