@@ -42,14 +42,14 @@ public class PlayerController : MonoBehaviour
     }
     
     /// <summary>
-    /// Each frame casts a ray 1.5 units from the main camera. isNoAction 0 means nothing was hit
-    /// and nothing glows. 2 means something was hit but no action is possible, so it uses glow type
-    /// 0. 1 means an action is available, so it uses glow type 1.
+    /// Each frame casts a ray 1.5 units from the main camera. glowType 0 means nothing was hit
+    /// and nothing glows. 2 means something was hit but no action is possible, so it glows with
+    /// select type 0. 1 means an action is available, so it glows with select type 1.
     /// </summary>
     void Update()
     {
         ActionType actionType = ActionType.None;
-        int isNoAction = 0;
+        int glowType = 0;
         ISelectable selectedObject = null;
         Transform currentCamera = Camera.main.transform;
         RaycastHit hit;
@@ -61,12 +61,12 @@ public class PlayerController : MonoBehaviour
             IActivatable activatableObject = hit.transform.GetComponent<IActivatable>();
             selectedObject = hit.transform.GetComponent<ISelectable>();
 
-            isNoAction = 2;
+            glowType = 2;
             actionType = ActionType.None;
             // Handable
             if (handableObject != null && handableObject.CanPick() && itemInHand == null)
             {
-                isNoAction = 1;
+                glowType = 1;
                 actionType |= ActionType.Hand;
                 // A press acts on this frame's target only; the end of Update clears it.
                 if (isTaking)
@@ -81,7 +81,7 @@ public class PlayerController : MonoBehaviour
             // Container
             if (container != null && itemInHand != null && container.IsFull() == false && container.IsAllowedToDrop(itemInHand as Item))
             {
-                isNoAction = 1;
+                glowType = 1;
                 actionType |= ActionType.Hand;
                 if (isTaking)
                 {
@@ -95,7 +95,7 @@ public class PlayerController : MonoBehaviour
             // Activatable
             if (activatableObject != null && itemInHand == null && activatableObject.CanActivate())
             {
-                isNoAction = 1;
+                glowType = 1;
                 actionType |= ActionType.Use;
                 if (isUsing)
                 {
@@ -107,7 +107,7 @@ public class PlayerController : MonoBehaviour
             // Usable
             if (item != null && itemInHand is IUsable && ((IUsable)itemInHand).CanUse(item))
             {
-                isNoAction = 1;
+                glowType = 1;
                 actionType |= ActionType.Use;
                 if (isUsing)
                 {
@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour
             }
         }
 
-        AvailableAction(actionType, selectedObject, isNoAction);
+        AvailableAction(actionType, selectedObject, glowType);
         isTaking = false;
         isUsing = false;
     }
@@ -151,7 +151,7 @@ public class PlayerController : MonoBehaviour
         }
 
         // Show and hide events fire every frame.
-        Glow((glowType == 0) ? null : selectable, !(glowType==2));
+        Glow((glowType == 0) ? null : selectable, glowType != 2);
     }
 
     private void Glow(ISelectable selection, bool isRight = true)
