@@ -374,10 +374,9 @@ public class GameManager : MonoBehaviour
     public void AddMoney(int amount)
     {
         Money += amount;
-        GameObject FloatingTextObject = Instantiate(floatingTextPrefab, floatingTextSpawnpoint);
-        FloatingText floatingText = FloatingTextObject.GetComponent<FloatingText>();
+        FloatingText floatingText = Instantiate(floatingTextPrefab, floatingTextSpawnpoint).GetComponent<FloatingText>();
         floatingText.transform.localPosition = Vector3.zero;
-        floatingText.transform.localScale = new Vector3(1f, 1f, 1f);
+        floatingText.transform.localScale = Vector3.one;
         // Zero or negative amounts show in red, for example an empty serve.
         floatingText.isRed = amount <= 0;
         floatingText.text = amount.ToString();
@@ -423,8 +422,7 @@ public class GameManager : MonoBehaviour
             }
             else if (items[i].TypeName == "Plate" && ((items[i] as Tray).GetContainedItems().Length > 0) && foundSushi == false)
             {
-                Item[] sushiItems = (items[i] as Tray).GetContainedItems();
-                Item sushiItem = sushiItems[0];
+                Item sushiItem = (items[i] as Tray).GetContainedItems()[0];
                 // info holds tags separated by spaces, and each order entry found among them
                 // scores one.
                 string[] resultInfos = sushiItem.info.Split(' ');
