@@ -268,14 +268,14 @@ public class GameManager : MonoBehaviour
         orderView.GetComponent<Image>().sprite = udonSprite;
         orderView.transform.SetParent(panel, false);
         orderView = Instantiate(smallImage);
-        orderView.GetComponent<Image>().sprite = currentOrder.udon[0] == "Egg" ? (eggSprite) : (fishSprite);
+        orderView.GetComponent<Image>().sprite = currentOrder.udon[0] == "Egg" ? eggSprite : fishSprite;
         orderView.transform.SetParent(panel, false);
         if(currentOrder.udon.Count > 1)
         {
             orderView = Instantiate(smallImage);
             // Index 1 is the sauce: Mustard uses sprite 0, Kepchuk uses 1, and anything else uses
             // 2.
-            orderView.GetComponent<Image>().sprite = currentOrder.udon[1] == "Mustard" ? (sauceSprites[0]) : (currentOrder.udon[1] == "Kepchuk" ? (sauceSprites[1]) : sauceSprites[2]);
+            orderView.GetComponent<Image>().sprite = currentOrder.udon[1] == "Mustard" ? sauceSprites[0] : (currentOrder.udon[1] == "Kepchuk" ? sauceSprites[1] : sauceSprites[2]);
             orderView.transform.SetParent(panel, false);
         }
 
@@ -285,12 +285,12 @@ public class GameManager : MonoBehaviour
         orderView.GetComponent<Image>().sprite = sushiSprite;
         orderView.transform.SetParent(panel, false);
         orderView = Instantiate(smallImage);
-        orderView.GetComponent<Image>().sprite = currentOrder.sushi[0] == "Tomato" ? (tomatoSprite) : (fishSprite);
+        orderView.GetComponent<Image>().sprite = currentOrder.sushi[0] == "Tomato" ? tomatoSprite : fishSprite;
         orderView.transform.SetParent(panel, false);
         if (currentOrder.sushi.Count > 1)
         {
             orderView = Instantiate(smallImage);
-            orderView.GetComponent<Image>().sprite = currentOrder.sushi[1] == "Mustard" ? (sauceSprites[0]) : (currentOrder.sushi[1] == "Kepchuk" ? (sauceSprites[1]) : sauceSprites[2]);
+            orderView.GetComponent<Image>().sprite = currentOrder.sushi[1] == "Mustard" ? sauceSprites[0] : (currentOrder.sushi[1] == "Kepchuk" ? sauceSprites[1] : sauceSprites[2]);
             orderView.transform.SetParent(panel, false);
         }
         ShowOrderPanel(true);
@@ -484,10 +484,10 @@ public class GameManager : MonoBehaviour
         int price = 10;
         if (!isEmpty)
         {
-            price += (currentOrder.sushi.Contains("Fish")) ? (20) : (15);
-            price += (currentOrder.sushi.Count > 1) ? (10) : (0);
-            price += (currentOrder.udon.Contains("Fish")) ? (20) : (15);
-            price += (currentOrder.udon.Count > 1) ? (10) : (0);
+            price += (currentOrder.sushi.Contains("Fish")) ? 20 : 15;
+            price += (currentOrder.sushi.Count > 1) ? 10 : 0;
+            price += (currentOrder.udon.Contains("Fish")) ? 20 : 15;
+            price += (currentOrder.udon.Count > 1) ? 10 : 0;
             price += bonusForMood;
         } else
         {

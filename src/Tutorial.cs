@@ -37,7 +37,7 @@ public class Tutorial
     public void UpdateHelp(string step)
     {
         // Включаем воду
-        if ((step == "None"))
+        if (step == "None")
         {
             currentStep = 0;
         } else if ((step == "UdonWater") && (currentStep == 0))
